@@ -51,10 +51,10 @@ namespace JALNENIA.DMN
         }
 
         /// <summary>
-        /// NoPersistent keeps NodeCode out of the table, so its value is lost on save and reload.
+        /// None keeps NodeCode out of the table, so its value is lost on save and reload.
         /// It is also not virtual, unlike the mapped members.
         /// </summary>
-        [Property("NodeCode",PersistentType.NoPersistent)]
+        [Property("NodeCode",PersistentType.None)]
         public string NodeCode
         {
             get { return _nodeCode; }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using LZTools.Dal;
 using JALNENIA.DMN;
-using JALNENIA.DAL;
 
 
 namespace JALNENIA.SRV

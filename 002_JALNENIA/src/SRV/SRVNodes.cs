@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
 
-using BL.UITools;
 
 using LZTools.Dal;
-using JALNENIA.BL;
  
 
 namespace JALNENIA.SRV
@@ -179,9 +177,9 @@ namespace JALNENIA.SRV
         /// <summary>
         /// 根据节点Code读取流程数据
         /// </summary>
-        internal static BL.WorkFlowData LoadWorkflowData(string messageId, string nodecode)
+        internal static WorkFlowData LoadWorkflowData(string messageId, string nodecode)
         {
-            BL.WorkFlowData data = new BL.WorkFlowData();
+            WorkFlowData data = new WorkFlowData();
             DMN.DMNNodes node = Load(messageId, nodecode);
             return data;
         }

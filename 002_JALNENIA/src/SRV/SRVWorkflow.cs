@@ -5,7 +5,6 @@ using JALNENIA.DMN;
 using System.Data;
 using LZTools.Dal;
 using JALNENIA.Common;
-using BL.UIHelper;
 using System.Reflection;
 
 namespace JALNENIA.SRV

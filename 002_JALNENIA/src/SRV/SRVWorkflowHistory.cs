@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using LZTools.Dal;
 using JALNENIA.DMN;
-using JALNENIA.DAL;
 
 
 namespace JALNENIA.SRV
