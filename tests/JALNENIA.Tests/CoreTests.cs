@@ -42,7 +42,7 @@ namespace JALNENIA.Tests
         {
             const string unknown = "未知的错误信息！";
             Assert.Equal("加载程序集错误！", SRVWorkflow.GetErrorMessage(405));
-            foreach (int code in new[] { 0, 1, 401, 402, 403, 404, 405, 406, 407, 501, 502, 503, 999 })
+            foreach (int code in new[] { 0, 1, 401, 402, 403, 404, 405, 406, 407, 501, 502, 503, 999, 1001, 1002, 1003, 1004 })
                 Assert.NotEqual(unknown, SRVWorkflow.GetErrorMessage(code));
             Assert.Equal(unknown, SRVWorkflow.GetErrorMessage(123456));
         }

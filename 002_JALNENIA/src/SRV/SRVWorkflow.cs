@@ -1063,9 +1063,7 @@ namespace JALNENIA.SRV
         /// <returns>DataTable</returns>
         public static DataTable GetNextNodes(WorkFlowData wfdata)
         {
-            // This does the same as GetCurrentNodes below; both delegate to
-            // SRVNodes.GetCurrentNodes.
-            return SRVNodes.GetCurrentNodes(wfdata);
+            return SRVNodes.GetNextNodes(wfdata);
         }
 
         /// <summary>
