@@ -10,13 +10,13 @@ namespace JALNENIA.SRV
         private string _assembly = "";
 
         /// <summary>
-        /// 在目录中查找程序集文件，文件名可以带或不带 .dll
+        /// 在目录中查找程序集文件，文件名可以带或不带 .dll；先找 .dll，同名的可执行文件不是程序集
         /// </summary>
         /// <param name="assemblyFile">程序集文件名</param>
         /// <param name="directory">所在目录</param>
         public LZRuntime(string assemblyFile, string directory)
         {
-            foreach (string file in new string[] { assemblyFile, assemblyFile + ".dll" })
+            foreach (string file in new string[] { assemblyFile + ".dll", assemblyFile })
             {
                 string path = Path.Combine(directory, file);
                 if (File.Exists(path))
