@@ -6,7 +6,11 @@ create table Messages (
   Title varchar(200), CreateTime datetime(6), FinishTime datetime(6), TimeLimit varchar(50),
   FinishTimeExpected datetime(6), IssuedBy varchar(64), Note varchar(2000), InitNode varchar(64),
   Status int not null default 0, IsTemplate int not null default 0, Type varchar(64), TypeKey varchar(64),
-  Helper varchar(200), FromTemplate varchar(64), DataSourceID varchar(64)
+  Helper varchar(200), FromTemplate varchar(64), DataSourceID varchar(64),
+  -- 查询语句使用的旧字段名
+  MessageID varchar(64) as (Id) virtual, MessageTitle varchar(200) as (Title) virtual,
+  MessageCreateTime datetime(6) as (CreateTime) virtual, MessageTypeKey varchar(64) as (TypeKey) virtual,
+  MessageStatus int as (Status) virtual, MessageIssuedBy varchar(64) as (IssuedBy) virtual
 );
 
 create table Nodes (
@@ -15,7 +19,8 @@ create table Nodes (
   Type int not null default 0, Description varchar(500), HandlerAddress varchar(200), HandlerBy varchar(64),
   InTime datetime(6), OutTime datetime(6), TimeLimit varchar(50), OutTimeExpected datetime(6),
   SendMode int not null default 0, EntrustBy varchar(64), ExpireProcess varchar(200), Comment varchar(500),
-  ReportToManager int not null default 0, NodePass varchar(200), ModuleId varchar(64)
+  ReportToManager int not null default 0, NodePass varchar(200), ModuleId varchar(64),
+  HandlerID varchar(64) as (HandlerBy) virtual
 );
 
 create table NodePath (
@@ -305,6 +310,63 @@ end //
 create procedure dt_delsel_WorkflowHistory(in idlist varchar(8000))
 begin
   delete from WorkflowHistory where find_in_set(Id, idlist);
+end //
+
+-- 未发送的公文：用户（null 为所有用户）发出、从未发送过的公文
+create procedure dt_message_unsend(in p_issuedby varchar(64), in p_key varchar(200))
+begin
+  select * from Messages m where IsTemplate = 0 and (p_issuedby is null or IssuedBy = p_issuedby)
+    and (p_key is null or Title like concat('%', p_key, '%'))
+    and not exists (select 1 from LastOperate where MessageId = m.Id and Status = 0)
+  order by CreateTime desc;
+end //
+
+-- 待办：用户有待办的公文和待办的节点；p_orderby 为 Messages 的字段名，否则按时间倒序
+create procedure dt_message_nohandled(in p_emplid varchar(64), in p_orderby varchar(64), in p_key varchar(200))
+begin
+  declare v_order varchar(64) default (select column_name from information_schema.columns
+    where table_schema = database() and table_name = 'messages' and column_name = p_orderby);
+  execute immediate concat('select m.*, h.NodeCode from Messages m join MessageHandle h on h.MessageId = m.Id ',
+    'where h.UserId = ? and h.Status = 0 and (? is null or m.Title like concat(''%'', ?, ''%'')) order by ',
+    coalesce(concat('m.[', v_order, ']'), 'm.CreateTime desc')) using p_emplid, p_key, p_key;
+end //
+
+-- 按发送人：用户发出的公文，p_status 小于 0 时不限状态
+create procedure dt_message_sender(in p_issuedby varchar(64), in p_status int, in p_key varchar(200))
+begin
+  select * from Messages where IsTemplate = 0 and IssuedBy = p_issuedby and (p_status < 0 or Status = p_status)
+    and (p_key is null or Title like concat('%', p_key, '%'))
+  order by CreateTime desc;
+end //
+
+-- 已办：用户处理过的公文
+create procedure dt_message_handled(in p_userid varchar(64), in p_key varchar(200))
+begin
+  select * from Messages m where exists (select 1 from WorkflowHistory where MessageId = m.Id and HandledBy = p_userid)
+    and (p_key is null or Title like concat('%', p_key, '%'))
+  order by CreateTime desc;
+end //
+
+-- 查询：条件同 SRVWorkflow.Search，null 或空串不限；p_orgids 为逗号分开、尾数为0的组织编码，
+-- 发文人编码以其中一个去掉尾部的0开头
+create procedure dt_message_search(in p_orgids varchar(2000), in p_emplid varchar(64), in p_keyword varchar(200),
+  in p_typekey varchar(64), in p_status int, in p_dt1 datetime(6), in p_dt2 datetime(6), in p_handler varchar(64))
+begin
+  with recursive orgs(code, rest) as (
+    select substring_index(p_orgids, ',', 1), substring(p_orgids, length(substring_index(p_orgids, ',', 1)) + 2)
+    union all
+    select substring_index(rest, ',', 1), substring(rest, length(substring_index(rest, ',', 1)) + 2) from orgs where rest <> ''
+  )
+  select * from Messages m where IsTemplate = 0
+    and (coalesce(p_orgids, '') = '' or exists (select 1 from orgs where m.IssuedBy like concat(trim(trailing '0' from trim(code)), '%')))
+    and (coalesce(p_emplid, '') = '' or m.IssuedBy = p_emplid
+         or exists (select 1 from Nodes where MessageId = m.Id and (HandlerBy = p_emplid or EntrustBy = p_emplid)))
+    and (coalesce(p_keyword, '') = '' or Title like concat('%', p_keyword, '%'))
+    and (coalesce(p_typekey, '') = '' or TypeKey = p_typekey)
+    and (coalesce(p_status, 0) <= 0 or Status = p_status)
+    and (p_dt1 is null or CreateTime >= p_dt1) and (p_dt2 is null or CreateTime <= p_dt2)
+    and (coalesce(p_handler, '') = '' or exists (select 1 from MessageHandle where MessageId = m.Id and UserId = p_handler))
+  order by CreateTime desc;
 end //
 
 delimiter ;

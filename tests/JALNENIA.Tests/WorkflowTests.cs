@@ -48,7 +48,7 @@ namespace JALNENIA.Tests
 
         public WorkflowTests()
         {
-            Exec("insert into Messages (Id, Title, IsTemplate, TypeKey) values (@p0, '请假单', 1, 'leave')", template);
+            Exec("insert into Messages (Id, Title, IsTemplate, TypeKey) values (@p0, @p1, 1, 'leave')", template, "请假单-" + template);
             Exec("insert into Nodes (MessageId, Code, Name, Type, HandlerBy) values (@p0,'S','起草',0,''),(@p0,'B','审批',1,@p1),(@p0,'E','结束',2,'')",
                 template, approver);
             Exec("insert into NodePath (MessageId, NodeCode, TargetNode, Name) values (@p0,'S','B','送审批'),(@p0,'B','E','')", template);
@@ -69,7 +69,22 @@ namespace JALNENIA.Tests
 
         private void Start()
         {
-            Assert.True(SRVWorkflow.Create(Data(null, null, user)) > 0);
+            Start(msg, user);
+        }
+
+        private void Start(string messageId, string userId)
+        {
+            WorkFlowData data = Data(null, null, userId);
+            data.MessageId = messageId;
+            Assert.True(SRVWorkflow.Create(data) > 0);
+        }
+
+        /// <summary>
+        /// 结果中的公文编号；查询出错时结果为null，测试失败
+        /// </summary>
+        private static string[] Ids(DataTable dt)
+        {
+            return dt.Rows.Cast<DataRow>().Select(r => (string)r["Id"]).OrderBy(id => id).ToArray();
         }
 
         private void SendToApprover()
@@ -270,6 +285,66 @@ namespace JALNENIA.Tests
             Assert.Equal("B", ToDo(deputy));
             Assert.Equal(approver, Str("select EntrustBy from MessageHandle where MessageId=@p0 and UserId=@p1", msg, deputy));
             Assert.Equal("", ToDo(approver));
+        }
+
+        [Fact]
+        public void MailboxListsShowOnlyTheUsersMessages()
+        {
+            SendToApprover();
+            string draft = DatabaseFixture.NewId("m");
+            Start(draft, user);
+            string key = template;
+
+            Assert.Equal(new[] { draft }, Ids(SRVWorkflow.FindMessagesUnsent(user, key)));
+            Assert.Empty(Ids(SRVWorkflow.FindMessagesUnsent(approver, key)));
+
+            DataTable toDo = SRVWorkflow.ListNodeToBeHandle(approver, "Title", key);
+            Assert.Equal(new[] { msg }, Ids(toDo));
+            Assert.Equal("B", toDo.Rows[0]["NodeCode"]);
+            Assert.Equal(new[] { draft }, Ids(SRVWorkflow.ListNodeToBeHandle(user, null, key)));
+            Assert.Empty(Ids(SRVWorkflow.ListNodeToBeHandle(user, null, "no-such-title")));
+
+            Assert.Equal(new[] { draft, msg }.OrderBy(id => id), Ids(SRVWorkflow.FindMessagesBySender(user, -1, key)));
+            Assert.Empty(Ids(SRVWorkflow.FindMessagesBySender(user, 4, key)));
+            Assert.Empty(Ids(SRVWorkflow.FindMessagesBySender(approver, -1, key)));
+
+            Assert.Equal(new[] { msg }, Ids(SRVWorkflow.FindMessagesHandled(user, key)));
+            Assert.Empty(Ids(SRVWorkflow.FindMessagesHandled(approver, key)));
+        }
+
+        [Fact]
+        public void SearchAndSearchByTemplateOnBothHandlerBranches()
+        {
+            SendToApprover();
+            DateTime from = DateTime.Now.AddHours(-1), to = DateTime.Now.AddHours(1);
+            SRVWorkflow srv = new SRVWorkflow();
+
+            Assert.Equal(new[] { msg }, Ids(srv.Search("", template, "leave", 0, from, to, "")));
+            Assert.Empty(Ids(srv.Search("", template, "other", 0, from, to, "")));
+            Assert.Equal(new[] { msg }, Ids(srv.Search("", template, "", 0, from, to, approver)));
+            Assert.Empty(Ids(srv.Search("", template, "", 0, from, to, "nobody")));
+            Assert.Equal(new[] { msg }, Ids(srv.Search(approver, template, "", 0, from, to, "")));
+            Assert.Empty(Ids(srv.Search("nobody", template, "", 0, from, to, "")));
+            Assert.Equal(new[] { msg }, Ids(srv.Search(user, "", "", 0, from, to, approver)));
+
+            Assert.Equal(new[] { msg }, Ids(srv.SearchByTemplate("", "", template, 0, from, to, "")));
+            Assert.Empty(Ids(srv.SearchByTemplate("", "", template, 4, from, to, "")));
+            Assert.Equal(new[] { msg }, Ids(srv.SearchByTemplate(approver, "", template, 0, from, to, "")));
+            Assert.Equal(new[] { msg }, Ids(srv.SearchByTemplate("", "", template, 0, from, to, approver)));
+        }
+
+        [Fact]
+        public void StaticSearchFiltersByOrganisationTypeAndDates()
+        {
+            string issuer = "12" + DatabaseFixture.NewId("x");
+            Start(msg, issuer);
+            DateTime from = DateTime.Now.AddHours(-1), to = DateTime.Now.AddHours(1);
+
+            Assert.Equal(new[] { msg }, Ids(SRVWorkflow.Search("1200,5600", null, template, "leave", 0, from, to, null)));
+            Assert.Empty(Ids(SRVWorkflow.Search("3400", null, template, "leave", 0, from, to, null)));
+            Assert.Empty(Ids(SRVWorkflow.Search(null, null, template, "other", 0, from, to, null)));
+            Assert.Empty(Ids(SRVWorkflow.Search(null, null, template, "leave", 0, from.AddDays(-3), from.AddDays(-2), null)));
+            Assert.Equal(new[] { msg }, Ids(SRVWorkflow.Search(null, issuer, template, "", 0, from, to, issuer)));
         }
     }
 }
