@@ -49,7 +49,7 @@ namespace JALNENIA.Tests
         public WorkflowTests()
         {
             Exec("insert into Messages (Id, Title, IsTemplate, TypeKey) values (@p0, @p1, 1, 'leave')", template, "请假单-" + template);
-            Exec("insert into Nodes (MessageId, Code, Name, Type, HandlerBy) values (@p0,'S','起草',0,''),(@p0,'B','审批',1,@p1),(@p0,'E','结束',2,'')",
+            Exec("insert into Nodes (MessageId, Code, Name, Type, HandlerBy, ModuleId, Comment) values (@p0,'S','起草',0,'','qj','填写请假单'),(@p0,'B','审批',1,@p1,'',''),(@p0,'E','结束',2,'','','')",
                 template, approver);
             Exec("insert into NodePath (MessageId, NodeCode, TargetNode, Name) values (@p0,'S','B','送审批'),(@p0,'B','E','')", template);
             foreach (string node in new[] { "S", "B" })
@@ -117,6 +117,8 @@ namespace JALNENIA.Tests
             Assert.Equal("起草", start.Current.Name);
             Assert.Equal("B", Assert.Single(start.Targets).Code);
             Assert.Equal("送审批", start.Targets[0].Name);
+            Assert.Equal("qj", start.ModuleId);
+            Assert.Equal("填写请假单", start.Comment);
 
             Assert.Equal(1, SRVWorkflow.Commit(Data("S", "B", user)));
             WorkFlowNodeData step = SRVWorkflow.Load(msg, "B", approver);
@@ -178,7 +180,7 @@ namespace JALNENIA.Tests
             Assert.True(SRVWorkflow.Rollback(back) > 0);
             Assert.Equal("S", ToDo(user));
             Assert.Equal("", ToDo(approver));
-            Assert.Equal(1, Int("select Status from Messages where Id=@p0", msg));
+            Assert.Equal(1, SRVWorkflow.Load(msg, "S", user).MessageStatus);
             Assert.Equal(1, Int("select Status from Nodes where MessageId=@p0 and Code='S'", msg));
             Assert.Equal("请补充说明", Str("select Note from WorkflowHistory where MessageId=@p0 and NodeCode='B'", msg));
         }
