@@ -150,13 +150,7 @@ end //
 -- 检查退回：1 可以退回；1001 不是本步骤的处理人；1003 没有可退回的节点
 create function fun_check_rollback(msgid varchar(64), node varchar(64), targets varchar(2000), p_userid varchar(64), entrusting varchar(64)) returns int
 begin
-  if not fun_AllowCommit(msgid, node, p_userid) then
-    return 1001;
-  end if;
-  if not fun_AllowRollback(msgid, node, p_userid) then
-    return 1003;
-  end if;
-  return 1;
+  return if(not fun_AllowCommit(msgid, node, p_userid), 1001, if(fun_AllowRollback(msgid, node, p_userid), 1, 1003));
 end //
 
 -- 检查取回：1 可以取回；1004 已不能取回
