@@ -159,6 +159,9 @@ namespace JALNENIA.Tests
             Assert.Equal(1, SRVWorkflow.Commit(Data("B", "E", approver)));
             Assert.Equal(4, Int("select Status from Messages where Id=@p0", msg));
             Assert.Equal(0, Int("select count(*) from MessageHandle where MessageId=@p0 and Status=0", msg));
+
+            LZRuntimeManager runtimes = new LZRuntimeManager();
+            Assert.Same(runtimes["JALNENIA.Tests"], runtimes["JALNENIA.Tests"]);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using System.Data;
 using LZTools.Dal;
 using JALNENIA.Common;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace JALNENIA.SRV
 {
@@ -546,7 +547,7 @@ namespace JALNENIA.SRV
         /// <returns></returns>
         public static DataTable FindMessagesUnsent(string MessageIssuedBy, string key)
         {
-            // Errors are swallowed and the caller gets null, not an empty table.
+            // Errors are written to the workflow log and the caller gets null, not an empty table.
             try
             {
                 string sql = "exec dbo.dt_message_unsend @MessageIssuedBy, @Key";
@@ -557,6 +558,7 @@ namespace JALNENIA.SRV
             catch (Exception e)
             {
                 e.ToString();
+                WriteLogs.WriteWorkFlowLogs("发件列表错误：" + e.ToString());
                 return null;
             }
         }
@@ -581,7 +583,6 @@ namespace JALNENIA.SRV
             catch (Exception e)
             {
                 e.ToString();
-                // Only this list logs the exception before returning null.
                 WriteLogs.WriteWorkFlowLogs("收件列表错误："+e.ToString());
                 return null;
             }
@@ -607,6 +608,7 @@ namespace JALNENIA.SRV
             catch (Exception e)
             {
                 e.ToString();
+                WriteLogs.WriteWorkFlowLogs("发件人查询错误：" + e.ToString());
                 return null;
             }
         }
@@ -629,6 +631,7 @@ namespace JALNENIA.SRV
             catch (Exception e)
             {
                 e.ToString();
+                WriteLogs.WriteWorkFlowLogs("已办列表错误：" + e.ToString());
                 return null;
             }
         }
@@ -754,6 +757,7 @@ namespace JALNENIA.SRV
             catch (Exception e)
             {
                 e.ToString();
+                WriteLogs.WriteWorkFlowLogs("消息查询错误：" + e.ToString());
             }
             return dt;
         }
@@ -904,12 +908,14 @@ namespace JALNENIA.SRV
             catch (Exception e)
             {
                 e.ToString();
+                WriteLogs.WriteWorkFlowLogs("模板消息查询错误：" + e.ToString());
             }
             return dt;
         }
         #endregion
 
         #region 查询条件字段设置
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void InitData(bool strongLoad)
         {
             if (FindFields == null)
@@ -923,8 +929,8 @@ namespace JALNENIA.SRV
             if (strongLoad == false && FindFields.Count != 0)
                 return;
 
-            // Both collections are cleared before the reload; they are static and not locked, so
-            // concurrent callers can see a partial list.
+            // Both collections are cleared before the reload; the lock on InitData and GetNodeCode
+            // keeps concurrent callers from seeing a partial list.
             FindFields.Clear();
             FindFieldsDic.Clear();
 
@@ -945,6 +951,7 @@ namespace JALNENIA.SRV
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static string GetNodeCode(string commandId)
         {
             InitData(false);
