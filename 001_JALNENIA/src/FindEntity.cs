@@ -255,12 +255,12 @@ namespace JALNENIA
         public override int GetHashCode()
         {
             int hash = 57;
-            // Uses the raw fields, not the Value getter. Brackets are excluded, matching Equals.
+            // Uses Value through the getter, like Equals. Brackets are excluded, matching Equals.
             // XOR binds looser than the additions, so the sum of the field hashes is XORed with 27
             // and 57.
             hash = 27 ^ hash ^
                 (this._name == null ? 0 : this._name.GetHashCode()) +
-                (this._value == null ? 0 : this._value.GetHashCode()) +
+                (this.Value == null ? 0 : this.Value.GetHashCode()) +
                 this._action.GetHashCode() +
                 this._findRelation.GetHashCode();
             return hash;
