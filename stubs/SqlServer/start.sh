@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # SQL Server 的替身（stand-in for SQL Server）：在 127.0.0.1:3307 启动一个 MariaDB，用自己的数据目录，
-# 建空数据库 dbo 并装入 002_JALNENIA/sql/JALNENIA.sql。可重复运行，每次从空库开始。
+# 建空数据库 dbo 并装入 JALNENIA.Workflow/sql/JALNENIA.sql。可重复运行，每次从空库开始。
 set -euo pipefail
 root=$(cd "$(dirname "$0")/../.." && pwd)
 data=/tmp/jalnenia-mariadb
@@ -27,5 +27,5 @@ create database dbo;
 create user jalnenia@'127.0.0.1' identified by 'jalnenia';
 grant all on dbo.* to jalnenia@'127.0.0.1';
 SQL
-mariadb --no-defaults --default-character-set=utf8mb4 -S "$sock" -u root dbo <"$root/002_JALNENIA/sql/JALNENIA.sql"
+mariadb --no-defaults --default-character-set=utf8mb4 -S "$sock" -u root dbo <"$root/JALNENIA.Workflow/sql/JALNENIA.sql"
 echo "SQL Server stand-in (MariaDB) ready on 127.0.0.1:3307"
