@@ -17,11 +17,11 @@ namespace JALNENIA.SRV
         {
             errorList = new Dictionary<int, string>();
             Assembly assembly = Assembly.GetExecutingAssembly();
-            Stream livestream = assembly.GetManifestResourceStream("JALNENIA.CustomError.xml");
-            if (livestream == null)
+            Stream stream = assembly.GetManifestResourceStream("JALNENIA.CustomError.xml");
+            if (stream == null)
                 throw new Exception("获取自定义错误数据错误！");
             XmlDocument xmld = new XmlDocument();
-            xmld.Load(livestream);
+            xmld.Load(stream);
             XmlNode rootNode = xmld.DocumentElement;
             foreach (XmlNode node in rootNode.ChildNodes)
             {

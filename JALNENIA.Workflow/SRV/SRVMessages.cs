@@ -15,8 +15,8 @@ namespace JALNENIA.SRV
         /// </summary>
         internal static List<IIdentifiedBase> ToArray(DMNMessages model)
         {
-            List<IIdentifiedBase> arrz = new List<IIdentifiedBase>();
-            return arrz;
+            List<IIdentifiedBase> list = new List<IIdentifiedBase>();
+            return list;
         }
 
         /// <summary>
@@ -26,11 +26,11 @@ namespace JALNENIA.SRV
         internal static DMNMessages FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNMessages s = dmnList[0] as DMNMessages;
+            DMNMessages result = dmnList[0] as DMNMessages;
             foreach (IIdentifiedBase dmn in dmnList)
             {
             }
-            return s;
+            return result;
         }
 
         /// <summary>

@@ -515,8 +515,8 @@ namespace JALNENIA.SRV
             if (cmds[1] == "LZ_NO_COMMAND")
                 return 1;
 
-            LZRuntime t = runMgr[cmds[0]];
-            if (t == null || string.IsNullOrEmpty(t.Assembly))
+            LZRuntime runTime = runMgr[cmds[0]];
+            if (runTime == null || string.IsNullOrEmpty(runTime.Assembly))
             {
                 return (int)ExecuteError.LoadAssemblyError;
             }
@@ -527,7 +527,7 @@ namespace JALNENIA.SRV
                 CommonSrv.ExecuteNonQuery("update Nodes set Status=2 where (Status='' or Status<2) and MessageId=@msgid and Code=@node",
                                           new Pair[] { new Pair("@msgid", messageId ?? ""), new Pair("@node", nodeCode ?? "") });
             }
-            Assembly asm = t.LoadedAssembly;
+            Assembly asm = runTime.LoadedAssembly;
             if (asm == null)
                 return (int)ExecuteError.LoadAssemblyError;
 
@@ -780,7 +780,7 @@ namespace JALNENIA.SRV
             DataTable dt = null;
             // All filtering, including null arguments, is left to dt_message_search.
             string sql = string.Format("exec dbo.dt_message_search @OrgIDs, @EmplID, @Keyword, @MessageTypeKey, @MessageStatus, @dt1, @dt2, @CurrentHandler");
-            Pair[] pa = 
+            Pair[] paras = 
 			{
 				new Pair("@OrgIDs", OrgIDs),
 				new Pair("@EmplID", EmplID),
@@ -791,7 +791,7 @@ namespace JALNENIA.SRV
 				new Pair("@dt2", dt2),
 				new Pair("@CurrentHandler", CurrentHandler)
 			};
-            dt = CommonSrv.ExecuteQuery(sql, pa);
+            dt = CommonSrv.ExecuteQuery(sql, paras);
             return dt;
         }
 
@@ -1022,40 +1022,40 @@ namespace JALNENIA.SRV
                 WriteLogs.WriteWorkFlowLogs("加载程序集错误！");
                 return (int)ExecuteError.LoadAssemblyError;
             }
-            object ojb = asm.CreateInstance(cmds[1]);
-            if (ojb == null)
+            object obj = asm.CreateInstance(cmds[1]);
+            if (obj == null)
             {
                 WriteLogs.WriteWorkFlowLogs("Create Object Is Null. ");
 
             }
             else
             {
-                WriteLogs.WriteWorkFlowLogs("Create Object: " + ojb.ToString());
+                WriteLogs.WriteWorkFlowLogs("Create Object: " + obj.ToString());
             }
             // A null instance from CreateInstance also ends up here, as CreateCommandError.
-            ILZCommand zlz = ojb as ILZCommand;
-            if (zlz == null)
+            ILZCommand lzCommand = obj as ILZCommand;
+            if (lzCommand == null)
             {
                 WriteLogs.WriteWorkFlowLogs("Create Command: " + cmds[1]);
                 return (int)ExecuteError.CreateCommandError;
             }
             //实际传递参数
-            zlz.Data = data;
-            zlz.Run();
+            lzCommand.Data = data;
+            lzCommand.Run();
             // Data is read again after Run; a command that sets it to null throws here.
-            if (zlz.Data.GetType() == typeof(bool))
+            if (lzCommand.Data.GetType() == typeof(bool))
             {
-                WriteLogs.WriteWorkFlowLogs("Command result: " + zlz.Data.ToString());
+                WriteLogs.WriteWorkFlowLogs("Command result: " + lzCommand.Data.ToString());
                 // A bool result gives 1 for true and 0 for false.
-                if (zlz.Data.Equals(true))
+                if (lzCommand.Data.Equals(true))
                     re = 1;
             }
-            else if (zlz.Data.GetType() == typeof(int))
+            else if (lzCommand.Data.GetType() == typeof(int))
             {
-                WriteLogs.WriteWorkFlowLogs("int: " + zlz.Data.ToString());
+                WriteLogs.WriteWorkFlowLogs("int: " + lzCommand.Data.ToString());
                 // An int result is returned directly, so a command can return its own code,
                 // including one in the user-defined range.
-                re = (int)zlz.Data;
+                re = (int)lzCommand.Data;
 
             }
             return re;

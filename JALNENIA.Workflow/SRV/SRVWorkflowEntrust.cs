@@ -11,8 +11,8 @@ namespace JALNENIA.SRV
     {
         internal static List<IIdentifiedBase> ToArray(DMNWorkflowEntrust model)
         {
-            List<IIdentifiedBase> arrz = new List<IIdentifiedBase>();
-            return arrz;
+            List<IIdentifiedBase> list = new List<IIdentifiedBase>();
+            return list;
         }
 
         /// <summary>
@@ -22,11 +22,11 @@ namespace JALNENIA.SRV
         internal static DMNWorkflowEntrust FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNWorkflowEntrust s = dmnList[0] as DMNWorkflowEntrust;
+            DMNWorkflowEntrust result = dmnList[0] as DMNWorkflowEntrust;
             foreach (IIdentifiedBase dmn in dmnList)
             {
             }
-            return s;
+            return result;
         }
 
         internal static int DeleteList(string idList)
