@@ -96,8 +96,7 @@ namespace JALNENIA.DMN
         /// </summary>
         public override List<IIdentifiedBase> ToArray()
         {
-            List<IIdentifiedBase> arr = base.ToArray();
-            return arr;
+            return base.ToArray();
         }
         /// <summary>
         /// Only Id feeds the hash, matching Equals, so Id must not change while the object is a
@@ -124,7 +123,7 @@ namespace JALNENIA.DMN
         }
         public virtual bool Equals(DMNFindFields obj)
         {
-            if ((object)obj == (object)this) return true;
+            if (obj == this) return true;
             return ((obj != null) && _id == obj.Id);
         }
 		#endregion

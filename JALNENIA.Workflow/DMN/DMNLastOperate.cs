@@ -105,7 +105,7 @@ namespace JALNENIA.DMN
         /// </summary>
         public virtual bool Equals(DMNLastOperate obj)
         {
-            if ((object)obj == (object)this) return true;
+            if (obj == this) return true;
             return ((obj != null) && _id == obj.Id);
         }
 

@@ -94,8 +94,7 @@ namespace JALNENIA.DMN
         /// </summary>
         public override List<IIdentifiedBase> ToArray()
         {
-            List<IIdentifiedBase> arr = base.ToArray();
-            return arr;
+            return base.ToArray();
         }
         /// <summary>
         /// Equality and hashing use Id only, so two handler rows with the same Id count as the same
@@ -121,7 +120,7 @@ namespace JALNENIA.DMN
         }
         public virtual bool Equals(DMNMessageHandle obj)
         {
-            if ((object)obj == (object)this) return true;
+            if (obj == this) return true;
             return ((obj != null) && _id == obj.Id);
         }
 		#endregion

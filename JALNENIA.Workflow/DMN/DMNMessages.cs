@@ -231,7 +231,7 @@ namespace JALNENIA.DMN
         }
         public virtual bool Equals(DMNMessages obj)
         {
-            if ((object)obj == (object)this) return true;
+            if (obj == this) return true;
             return ((obj != null) && _id == obj.Id);
         }
 

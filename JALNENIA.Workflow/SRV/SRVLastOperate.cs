@@ -11,7 +11,7 @@ namespace JALNENIA.SRV
     {
         internal static int DeleteList(string idList)
         {
-            string strSql = string.Format(@"exec dbo.dt_delsel_LastOperate @idlist");
+            string strSql = "exec dbo.dt_delsel_LastOperate @idlist";
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
 
@@ -48,8 +48,7 @@ namespace JALNENIA.SRV
 
         internal static DMNLastOperate Load(string id)
         {
-            DMNLastOperate dmn = CommonSrv.LoadEntity(typeof(DMNLastOperate), id) as DMNLastOperate;
-            return dmn;
+            return CommonSrv.LoadEntity(typeof(DMNLastOperate), id) as DMNLastOperate;
         }
 
         internal static int Save(DMNLastOperate dmn)
@@ -85,8 +84,7 @@ namespace JALNENIA.SRV
             // Id travels as a parameter; the return value is the number of rows removed, 0 when
             // none match.
             string strSql = string.Format(@"delete from {0} where Id = @Id", "LastOperate");
-            int rowsAffected = CommonSrv.ExecuteNonQuery(strSql, new Pair("@Id", id));
-            return rowsAffected;
+            return CommonSrv.ExecuteNonQuery(strSql, new Pair("@Id", id));
         }
 
     }

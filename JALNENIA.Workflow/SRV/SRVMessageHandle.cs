@@ -15,9 +15,7 @@ namespace JALNENIA.SRV
 
         internal static List<IIdentifiedBase> ToArray(DMNMessageHandle model)
         {
-            List<IIdentifiedBase> dmns = new List<IIdentifiedBase>();
-
-            return dmns;
+            return new List<IIdentifiedBase>();
         }
 
         /// <summary>
@@ -27,15 +25,14 @@ namespace JALNENIA.SRV
         internal static DMNMessageHandle FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNMessageHandle root = dmnList[0] as DMNMessageHandle;
             //返回对象
-            return root;
+            return dmnList[0] as DMNMessageHandle;
         }
         internal static int DeleteList(string idList)
         {
             // The id list goes through unchanged as @idlist; dbo.dt_delsel_MessageHandle decides
             // how to split it.
-            string strSql = string.Format( "exec dbo.dt_delsel_MessageHandle @idlist");
+            string strSql = "exec dbo.dt_delsel_MessageHandle @idlist";
 
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
@@ -46,8 +43,7 @@ namespace JALNENIA.SRV
 
 		internal static DMN.DMNMessageHandle Load(string id)
 		{
-			DMNMessageHandle dmn = CommonSrv.LoadEntity(typeof(DMNMessageHandle), id) as DMNMessageHandle;
-			return dmn;
+			return CommonSrv.LoadEntity(typeof(DMNMessageHandle), id) as DMNMessageHandle;
 		}
 
 		internal static int Save(DMNMessageHandle dmn)

@@ -15,8 +15,7 @@ namespace JALNENIA.SRV
         /// </summary>
         internal static List<IIdentifiedBase> ToArray(DMNMessages model)
         {
-            List<IIdentifiedBase> list = new List<IIdentifiedBase>();
-            return list;
+            return new List<IIdentifiedBase>();
         }
 
         /// <summary>
@@ -26,11 +25,7 @@ namespace JALNENIA.SRV
         internal static DMNMessages FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNMessages result = dmnList[0] as DMNMessages;
-            foreach (IIdentifiedBase dmn in dmnList)
-            {
-            }
-            return result;
+            return dmnList[0] as DMNMessages;
         }
 
         /// <summary>
@@ -125,7 +120,7 @@ namespace JALNENIA.SRV
         internal static int DeleteList(string idList)
         {
             // The id list is passed whole as one parameter to the stored procedure.
-            string strSql = string.Format(@"exec dbo.dt_delsel_Messages @idlist");
+            string strSql = "exec dbo.dt_delsel_Messages @idlist";
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
 
@@ -171,8 +166,7 @@ namespace JALNENIA.SRV
         {
             // Id is bound as a parameter; returns rows removed, 0 when none match.
             string strSql = string.Format(@"delete from {0} where Id = @Id", "Messages");
-            int rowsAffected = CommonSrv.ExecuteNonQuery(strSql, new Pair("@Id", id));
-            return rowsAffected;
+            return CommonSrv.ExecuteNonQuery(strSql, new Pair("@Id", id));
         }
     }
 

@@ -16,9 +16,7 @@ namespace JALNENIA.SRV
 
         internal static List<IIdentifiedBase> ToArray(DMNNodeAction model)
         {
-            List<IIdentifiedBase> dmns = new List<IIdentifiedBase>();
-
-            return dmns;
+            return new List<IIdentifiedBase>();
         }
 
         /// <summary>
@@ -28,14 +26,13 @@ namespace JALNENIA.SRV
         internal static DMNNodeAction FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNNodeAction root = dmnList[0] as DMNNodeAction;
             //返回对象
-            return root;
+            return dmnList[0] as DMNNodeAction;
         }
         internal static int DeleteList(string idList)
         {
             // The id list is sent as one @idlist value for dbo.dt_delsel_NodeAction to handle.
-            string strSql = string.Format( "exec dbo.dt_delsel_NodeAction @idlist");
+            string strSql = "exec dbo.dt_delsel_NodeAction @idlist";
 
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
@@ -46,8 +43,7 @@ namespace JALNENIA.SRV
 
 		internal static DMN.DMNNodeAction Load(string id)
 		{
-			DMNNodeAction dmn = CommonSrv.LoadEntity(typeof(DMNNodeAction), id) as DMNNodeAction;
-			return dmn;
+			return CommonSrv.LoadEntity(typeof(DMNNodeAction), id) as DMNNodeAction;
 		}
 
         /// <summary>

@@ -13,32 +13,24 @@ namespace JALNENIA.SRV
 		#region Converter
 		internal static List<IIdentifiedBase> ToArray(DMN.DMNNodeCommand model)
 		{
-			List<IIdentifiedBase> dmnList = new List<IIdentifiedBase>();
-			return dmnList;
+			return new List<IIdentifiedBase>();
 		}
 		internal static DMN.DMNNodeCommand FromArray(List<IIdentifiedBase> dmnList)
 		{
 			if (dmnList == null || dmnList.Count == 0) return null;
-			DMN.DMNNodeCommand result = dmnList[0] as DMN.DMNNodeCommand;
-			foreach (IIdentifiedBase dmn in dmnList) {
-			}
-			return result;
+			return dmnList[0] as DMN.DMNNodeCommand;
 		}
 		#endregion
 		#region CUD
 		internal static int DeleteList(string idList)
 		{
-			string sql = string.Format("exec dbo.dt_delsel_NodeCommand {0}", "@idlist");
+			string sql = "exec dbo.dt_delsel_NodeCommand @idlist";
 			return CommonSrv.ExecuteNonQuery(sql, new Pair("@idlist", idList));
 		}
 		
 		internal static DMN.DMNNodeCommand Load(string id)
 		{
-            DMN.DMNNodeCommand result = CommonSrv.LoadEntity(typeof(DMN.DMNNodeCommand), id) as DMN.DMNNodeCommand;
-
-			
-
-			return result;
+            return CommonSrv.LoadEntity(typeof(DMN.DMNNodeCommand), id) as DMN.DMNNodeCommand;
 		}
 
         /// <summary>
@@ -91,8 +83,7 @@ namespace JALNENIA.SRV
 		internal static int Delete(string id)
 		{
 			string sql = string.Format("delete from {0} where Id = @Id", "NodeCommand");
-			int returnValue = CommonSrv.ExecuteNonQuery(sql, new Pair("@Id", id));
-			return returnValue;
+			return CommonSrv.ExecuteNonQuery(sql, new Pair("@Id", id));
 		}
 		#endregion
     }

@@ -16,9 +16,7 @@ namespace JALNENIA.SRV
 
         internal static List<IIdentifiedBase> ToArray(DMNNodeLayout model)
         {
-            List<IIdentifiedBase> dmns = new List<IIdentifiedBase>();
-
-            return dmns;
+            return new List<IIdentifiedBase>();
         }
 
         /// <summary>
@@ -28,15 +26,14 @@ namespace JALNENIA.SRV
         internal static DMNNodeLayout FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNNodeLayout root = dmnList[0] as DMNNodeLayout;
             //返回对象
-            return root;
+            return dmnList[0] as DMNNodeLayout;
         }
         internal static int DeleteList(string idList)
         {
             // The whole id list goes to the stored procedure as one parameter, so its format is
             // whatever dbo.dt_delsel_NodeLayout parses.
-            string strSql = string.Format( "exec dbo.dt_delsel_NodeLayout @idlist");
+            string strSql = "exec dbo.dt_delsel_NodeLayout @idlist";
 
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
@@ -47,8 +44,7 @@ namespace JALNENIA.SRV
 
 		internal static DMN.DMNNodeLayout Load(string id)
 		{
-			DMNNodeLayout dmn = CommonSrv.LoadEntity(typeof(DMNNodeLayout), id) as DMNNodeLayout;
-			return dmn;
+			return CommonSrv.LoadEntity(typeof(DMNNodeLayout), id) as DMNNodeLayout;
 		}
 
 		internal static int Save(DMNNodeLayout dmn)

@@ -12,22 +12,18 @@ namespace JALNENIA.SRV
 		#region Converter
 		internal static List<IIdentifiedBase> ToArray(DMN.DMNNodePath model)
 		{
-			List<IIdentifiedBase> dmnList = new List<IIdentifiedBase>();
-			return dmnList;
+			return new List<IIdentifiedBase>();
 		}
 		internal static DMN.DMNNodePath FromArray(List<IIdentifiedBase> dmnList)
 		{
 			if (dmnList == null || dmnList.Count == 0) return null;
-			DMN.DMNNodePath result = dmnList[0] as DMN.DMNNodePath;
-			foreach (IIdentifiedBase dmn in dmnList) {
-			}
-			return result;
+			return dmnList[0] as DMN.DMNNodePath;
 		}
 		#endregion
 		#region CUD
 		internal static int DeleteList(string idList)
 		{
-			string sql = string.Format("exec dbo.dt_delsel_NodePath {0}", "@idlist");
+			string sql = "exec dbo.dt_delsel_NodePath @idlist";
 			return CommonSrv.ExecuteNonQuery(sql, new Pair("@idlist", idList));
 		}
 		
@@ -38,11 +34,7 @@ namespace JALNENIA.SRV
             // and TargetNode key, as this list is handed to LoadEntity.
             keys.AddRange(new string[] { "Id", "MessageId+NodeCode+TargetNode" });
             
-            DMN.DMNNodePath result = CommonSrv.LoadEntity(typeof(DMN.DMNNodePath), id, keys) as DMN.DMNNodePath;
-
-			
-
-			return result;
+            return CommonSrv.LoadEntity(typeof(DMN.DMNNodePath), id, keys) as DMN.DMNNodePath;
 		}
 		
 		internal static int Save(DMN.DMNNodePath dmn)
@@ -74,8 +66,7 @@ namespace JALNENIA.SRV
 		internal static int Delete(string id)
 		{
 			string sql = string.Format("delete from {0} where Id = @Id", "NodePath");
-			int returnValue = CommonSrv.ExecuteNonQuery(sql, new Pair("@Id", id));
-			return returnValue;
+			return CommonSrv.ExecuteNonQuery(sql, new Pair("@Id", id));
 		}
 		#endregion
     }

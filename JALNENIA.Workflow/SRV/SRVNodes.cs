@@ -18,15 +18,13 @@ namespace JALNENIA.SRV
 
         internal static List<IIdentifiedBase> ToArray(DMN.DMNNodes model)
         {
-            List<IIdentifiedBase> list = new List<IIdentifiedBase>();
-            return list;
+            return new List<IIdentifiedBase>();
         }
 
         internal static DMN.DMNNodes FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMN.DMNNodes model = dmnList[0] as DMN.DMNNodes;
-            return model;
+            return dmnList[0] as DMN.DMNNodes;
         }
 
         #endregion
@@ -95,7 +93,7 @@ namespace JALNENIA.SRV
         /// <returns>"-1:存储过程产生的错误;大于0:删除的记录数"</returns>
         internal static int DeleteList(string idList)
         {
-            string sqlstr = string.Format(@"exec dbo.dt_delsel_Nodes @idlist");
+            string sqlstr = "exec dbo.dt_delsel_Nodes @idlist";
             return CommonSrv.ExecuteNonQuery(
                 sqlstr, new Pair("@idlist", idList));
         }
@@ -158,8 +156,7 @@ namespace JALNENIA.SRV
             List<string> indexList = new List<string>();
             indexList.AddRange(new string[] { "Id", "MessageId+Code" });
 
-            DMN.DMNNodes obj = CommonSrv.LoadEntity(typeof(DMN.DMNNodes), id, indexList) as DMN.DMNNodes;
-            return obj;
+            return CommonSrv.LoadEntity(typeof(DMN.DMNNodes), id, indexList) as DMN.DMNNodes;
         }
 
         /// <summary>
@@ -170,8 +167,7 @@ namespace JALNENIA.SRV
 
             List<string> indexList = new List<string>();
             indexList.AddRange(new string[] { "MessageId+Code" });
-            DMN.DMNNodes obj = CommonSrv.LoadEntity(typeof(DMN.DMNNodes), messageId + nodecode, indexList) as DMN.DMNNodes;
-            return obj;
+            return CommonSrv.LoadEntity(typeof(DMN.DMNNodes), messageId + nodecode, indexList) as DMN.DMNNodes;
         }
 
         /// <summary>
@@ -212,7 +208,7 @@ namespace JALNENIA.SRV
         /// </summary>
         internal static bool Exists(DMN.DMNNodes dmn)
         {
-            return CommonSrv.ExistsEntity(dmn); ;
+            return CommonSrv.ExistsEntity(dmn);
         }
 
         /// <summary>
@@ -230,8 +226,7 @@ namespace JALNENIA.SRV
         internal static int Delete(string id)
         {
             string sqlstr = string.Format(@"delete from {0} where Id = @Id", "Nodes");
-            int result = CommonSrv.ExecuteNonQuery(sqlstr, new Pair("@Id", id));
-            return result;
+            return CommonSrv.ExecuteNonQuery(sqlstr, new Pair("@Id", id));
         }
         #endregion
 

@@ -99,15 +99,13 @@ namespace JALNENIA.SRV
         /// </summary>
         public static int Create( WorkFlowData data)
         {
-            int re = 0;
             Pair[] paras = 
             {   new Pair("@msgid",   data.MessageId ),
                 new Pair("@msgtmpid",   data.TemplateId),
                 new Pair("@userid",   data.UserId),
                 new Pair("@note",   data.Note),
             };
-            re = CommonSrv.ExecuteNonQuery("exec dbo.dt_workflow_new @msgid, @msgtmpid,@userid, @note", paras);
-            return re;
+            return CommonSrv.ExecuteNonQuery("exec dbo.dt_workflow_new @msgid, @msgtmpid,@userid, @note", paras);
         }
 
         /// <summary>
@@ -121,8 +119,7 @@ namespace JALNENIA.SRV
         /// </returns>
         public static string GetRecentNode(string messageId, string nodeCode, string userId)
         {
-            nodeCode = QueryCurrentNode(messageId, nodeCode, userId);
-            return nodeCode;
+            return QueryCurrentNode(messageId, nodeCode, userId);
         }
 
         /// <summary>
@@ -557,7 +554,6 @@ namespace JALNENIA.SRV
             }
             catch (Exception e)
             {
-                e.ToString();
                 WriteLogs.WriteWorkFlowLogs("发件列表错误：" + e.ToString());
                 return null;
             }
@@ -582,7 +578,6 @@ namespace JALNENIA.SRV
             }
             catch (Exception e)
             {
-                e.ToString();
                 WriteLogs.WriteWorkFlowLogs("收件列表错误："+e.ToString());
                 return null;
             }
@@ -607,7 +602,6 @@ namespace JALNENIA.SRV
             }
             catch (Exception e)
             {
-                e.ToString();
                 WriteLogs.WriteWorkFlowLogs("发件人查询错误：" + e.ToString());
                 return null;
             }
@@ -630,7 +624,6 @@ namespace JALNENIA.SRV
             }
             catch (Exception e)
             {
-                e.ToString();
                 WriteLogs.WriteWorkFlowLogs("已办列表错误：" + e.ToString());
                 return null;
             }
@@ -756,7 +749,6 @@ namespace JALNENIA.SRV
             }
             catch (Exception e)
             {
-                e.ToString();
                 WriteLogs.WriteWorkFlowLogs("消息查询错误：" + e.ToString());
             }
             return dt;
@@ -777,9 +769,8 @@ namespace JALNENIA.SRV
         public static DataTable Search(string OrgIDs, string EmplID, string Keyword, string MessageTypeKey, int MessageStatus,
                                       DateTime dt1, DateTime dt2, string CurrentHandler)
         {
-            DataTable dt = null;
             // All filtering, including null arguments, is left to dt_message_search.
-            string sql = string.Format("exec dbo.dt_message_search @OrgIDs, @EmplID, @Keyword, @MessageTypeKey, @MessageStatus, @dt1, @dt2, @CurrentHandler");
+            string sql = "exec dbo.dt_message_search @OrgIDs, @EmplID, @Keyword, @MessageTypeKey, @MessageStatus, @dt1, @dt2, @CurrentHandler";
             Pair[] paras = 
 			{
 				new Pair("@OrgIDs", OrgIDs),
@@ -791,8 +782,7 @@ namespace JALNENIA.SRV
 				new Pair("@dt2", dt2),
 				new Pair("@CurrentHandler", CurrentHandler)
 			};
-            dt = CommonSrv.ExecuteQuery(sql, paras);
-            return dt;
+            return CommonSrv.ExecuteQuery(sql, paras);
         }
 
         /// <summary>
@@ -907,7 +897,6 @@ namespace JALNENIA.SRV
             }
             catch (Exception e)
             {
-                e.ToString();
                 WriteLogs.WriteWorkFlowLogs("模板消息查询错误：" + e.ToString());
             }
             return dt;

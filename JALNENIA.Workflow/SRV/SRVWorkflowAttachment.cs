@@ -16,8 +16,7 @@ namespace JALNENIA.SRV
 		/// </summary>
 		internal static List<IIdentifiedBase> ToArray(DMN.DMNWorkflowAttachment model)
 		{
-			List<IIdentifiedBase> dmnList = new List<IIdentifiedBase>();
-			return dmnList;
+			return new List<IIdentifiedBase>();
 		}
 		/// <summary>
 		/// Returns null for a null or empty list. Otherwise returns the first element, or null if
@@ -26,10 +25,7 @@ namespace JALNENIA.SRV
 		internal static DMN.DMNWorkflowAttachment FromArray(List<IIdentifiedBase> dmnList)
 		{
 			if (dmnList == null || dmnList.Count == 0) return null;
-			DMN.DMNWorkflowAttachment result = dmnList[0] as DMN.DMNWorkflowAttachment;
-			foreach (IIdentifiedBase dmn in dmnList) {
-			}
-			return result;
+			return dmnList[0] as DMN.DMNWorkflowAttachment;
 		}
 		#endregion
 		#region CUD
@@ -39,17 +35,13 @@ namespace JALNENIA.SRV
 		/// </summary>
 		internal static int DeleteList(string idList)
 		{
-			string sql = string.Format("exec dbo.dt_delsel_WorkflowAttachment {0}", "@idlist");
+			string sql = "exec dbo.dt_delsel_WorkflowAttachment @idlist";
 			return CommonSrv.ExecuteNonQuery(sql, new Pair("@idlist", idList));
 		}
 		
 		internal static DMN.DMNWorkflowAttachment Load(string id)
 		{
-            DMN.DMNWorkflowAttachment result = CommonSrv.LoadEntity(typeof(DMN.DMNWorkflowAttachment), id) as DMN.DMNWorkflowAttachment;
-
-			
-
-			return result;
+            return CommonSrv.LoadEntity(typeof(DMN.DMNWorkflowAttachment), id) as DMN.DMNWorkflowAttachment;
 		}
 		
 		internal static int Save(DMN.DMNWorkflowAttachment dmn)
@@ -81,8 +73,7 @@ namespace JALNENIA.SRV
 		internal static int Delete(string id)
 		{
 			string sql = string.Format("delete from {0} where Id = @Id", "WorkflowAttachment");
-			int returnValue = CommonSrv.ExecuteNonQuery(sql, new Pair("@Id", id));
-			return returnValue;
+			return CommonSrv.ExecuteNonQuery(sql, new Pair("@Id", id));
 		}
 		#endregion
     }

@@ -11,8 +11,7 @@ namespace JALNENIA.SRV
     {
         internal static List<IIdentifiedBase> ToArray(DMNWorkflowEntrust model)
         {
-            List<IIdentifiedBase> list = new List<IIdentifiedBase>();
-            return list;
+            return new List<IIdentifiedBase>();
         }
 
         /// <summary>
@@ -22,24 +21,19 @@ namespace JALNENIA.SRV
         internal static DMNWorkflowEntrust FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNWorkflowEntrust result = dmnList[0] as DMNWorkflowEntrust;
-            foreach (IIdentifiedBase dmn in dmnList)
-            {
-            }
-            return result;
+            return dmnList[0] as DMNWorkflowEntrust;
         }
 
         internal static int DeleteList(string idList)
         {
             // The whole id list goes to the stored procedure as one parameter.
-            string strSql = string.Format(@"exec dbo.dt_delsel_WorkflowEntrust @idlist");
+            string strSql = "exec dbo.dt_delsel_WorkflowEntrust @idlist";
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
 
         internal static DMNWorkflowEntrust Load(string id)
         {
-            DMNWorkflowEntrust dmn = CommonSrv.LoadEntity(typeof(DMNWorkflowEntrust), id) as DMNWorkflowEntrust;
-            return dmn;
+            return CommonSrv.LoadEntity(typeof(DMNWorkflowEntrust), id) as DMNWorkflowEntrust;
         }
 
         internal static int Save(DMNWorkflowEntrust dmn)
@@ -75,8 +69,7 @@ namespace JALNENIA.SRV
         {
             // Returns the number of rows deleted, 0 when no row has that Id.
             string strSql = string.Format(@"delete from {0} where Id = @Id", "WorkflowEntrust");
-            int rowsAffected = CommonSrv.ExecuteNonQuery(strSql, new Pair("@Id", id));
-            return rowsAffected;
+            return CommonSrv.ExecuteNonQuery(strSql, new Pair("@Id", id));
         }
     }
 }

@@ -16,9 +16,7 @@ namespace JALNENIA.SRV
 
         internal static List<IIdentifiedBase> ToArray(DMNWorkflowHistory model)
         {
-            List<IIdentifiedBase> dmns = new List<IIdentifiedBase>();
-
-            return dmns;
+            return new List<IIdentifiedBase>();
         }
 
         /// <summary>
@@ -28,15 +26,14 @@ namespace JALNENIA.SRV
         internal static DMNWorkflowHistory FromArray(List<IIdentifiedBase> dmnList)
         {
             if (dmnList == null || dmnList.Count == 0) return null;
-            DMNWorkflowHistory root = dmnList[0] as DMNWorkflowHistory;
             //返回对象
-            return root;
+            return dmnList[0] as DMNWorkflowHistory;
         }
         internal static int DeleteList(string idList)
         {
             // The id list is passed unchanged as @idlist; splitting it is left to
             // dbo.dt_delsel_WorkflowHistory.
-            string strSql = string.Format( "exec dbo.dt_delsel_WorkflowHistory @idlist");
+            string strSql = "exec dbo.dt_delsel_WorkflowHistory @idlist";
 
             return CommonSrv.ExecuteNonQuery(strSql, new Pair("@idlist", idList));
         }
@@ -47,8 +44,7 @@ namespace JALNENIA.SRV
 
 		internal static DMN.DMNWorkflowHistory Load(string id)
 		{
-			DMNWorkflowHistory dmn = CommonSrv.LoadEntity(typeof(DMNWorkflowHistory), id) as DMNWorkflowHistory;
-			return dmn;
+			return CommonSrv.LoadEntity(typeof(DMNWorkflowHistory), id) as DMNWorkflowHistory;
 		}
 
 		internal static int Save(DMNWorkflowHistory dmn)
